@@ -15,6 +15,8 @@ public class ShowBoardShop : MonoSingleton<ShowBoardShop>
     void Start()
     {
         game = MonoSingleton<GameManager>.instance;
+        // Unlocks the items of a level restored by Load.
+        ShowBoard();
     }
     public void ShowBoard()
     {
