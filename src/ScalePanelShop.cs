@@ -19,8 +19,8 @@ public class ScalePanelShop : MonoBehaviour
     public void ScaleBig()
     {
         state = StateScale.Sbig;
-        // x is not reset here, so growth continues from whatever value x held before; only the
-        // displayed scale starts at 0.1.
+        // Growth starts from 0.1 each time, also when the panel is opened again while still open.
+        x = 0.1f;
         transform.localScale = new Vector2(0.1f, 0.1f);       
     }
 
