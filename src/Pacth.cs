@@ -445,11 +445,12 @@ public class Pacth : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets every state back to its default and hides the renderer, so the next save records the
-    /// plot as not dug.
+    /// Sets every state back to its default, stops the plot's timers and hides the renderer, so the
+    /// next save records the plot as not dug.
     /// </summary>
     public void ProcessDelete()
     {
+        CancelInvoke();
         namePath = string.Empty;
         spanTime = 0;
         sPatch = StatePatch.Food;
