@@ -420,7 +420,7 @@ namespace UnityEngine
         /// <summary>Destroys every object of the scene.</summary>
         public static void Clear()
         {
-            foreach (GameObject go in objects.Where(go => go.transform.parent == null).ToList())
+            foreach (GameObject go in roots.ToList())
                 Object.Destroy(go);
             awoken.Clear();
             started.Clear();
