@@ -414,14 +414,14 @@ public class Pacth : MonoBehaviour
     }
 
     /// <summary>
-    /// Restarts from now rather than from any saved start, so each fruit cycle or reload counts
-    /// time freshly.
+    /// Ends time minutes from now. timeStart is put spanTime before that end, so a new cycle starts
+    /// now and a reload keeps the saved start, and the next save does not postpone ripening.
     /// </summary>
     void ChangedSpriteFruit(float time)
     {
         count = 0;
-        timeStart = DateTime.Now;
-        timeEnd = timeStart.AddMinutes(time);
+        timeStart = DateTime.Now.AddMinutes(time - spanTime);
+        timeEnd = timeStart.AddMinutes(spanTime);
         sFruit = StateFruit.IsRun;
         InvokeRepeating("StateSpriteFruit", 0.1f, 0.1f);
     }

@@ -374,7 +374,7 @@ public class GameTests
         Started();
         Plant("Patch/0/0", "luami").timeStart = DateTime.Now.AddMinutes(-2);
         Plant("Patch/0/1", "ngo");
-        PlantFruit("Patch/0/2");
+        PlantFruit("Patch/0/2").timeStart = DateTime.Now.AddSeconds(-30);
         Decorate("Patch/1/0", 100);
         Dig("Patch/1/2");
         Host.Run("ShopPlant Delete");
@@ -405,6 +405,10 @@ public class GameTests
         Thread.Sleep(2100);
         Play(0.2f);
         Assert.Equal(Pacth.StateFood.IsFinish, Get<Pacth>("Patch/0/0").sFood);
+
+        Host.Run("Save SaveGame");
+        Host.BuildScene();
+        Assert.InRange((Get<Pacth>("Patch/0/2").timeEnd - DateTime.Now).TotalSeconds, 20, 30);
     }
 
     [Fact]
