@@ -20,6 +20,7 @@ public class Save : MonoSingleton<Save>
         SaveGameManager();
         SaveBarn();
         SavePatch();
+        PlayerPrefs.Save();
     }
 
     void SaveGameManager()
