@@ -115,10 +115,10 @@ public class Pacth : MonoBehaviour
                             // end time; ProcessPlantFood below replaces both with fresh values.
                             timeEnd = timeStart.AddMinutes(spanTime);
                             sFood = StateFood.IsRun;
-                            TimeSpan a = DateTime.Now.Subtract(timeStart);
+                            TimeSpan time = DateTime.Now.Subtract(timeStart);
                             // Whole elapsed seconds since planting; fractional seconds are
                             // dropped.
-                            int seconds = a.Days * 24*60*60 + a.Hours * 60 * 60 + a.Minutes * 60 + a.Seconds;
+                            int seconds = time.Days * 24*60*60 + time.Hours * 60 * 60 + time.Minutes * 60 + time.Seconds;
                             // Already ripe while the game was closed: restart with a one-second
                             // timer so the ripe sprite appears almost at once.
                             if (seconds >= spanTime * 60)
