@@ -91,9 +91,9 @@ public class ShopPlant : MonoSingleton<ShopPlant>
     /// <summary>
     /// Minutes of growth for the next fruit tree, read by Pacth.ChangedSpriteEnd.
     /// </summary>
-    public void SetTimeFruit(int timeSince)
+    public void SetTimeFruit(int timeFruit)
     {
-        time = timeSince;
+        time = timeFruit;
     }
 
     public void SEtPrice(int priceDecorate)
