@@ -29,7 +29,7 @@ public class ShowItem : MonoBehaviour {
 	}
 	private void Show () {
 		// count is 1-based, so item count maps to child index count-1.
-		txCount.text = string.Empty + count;
+		txCount.text = count.ToString();
 		for (int i = 0; i < childCount; i++) {
 			if (count-1 == i) {
 				transform.GetChild(i).gameObject.SetActive(true);
