@@ -96,7 +96,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job01_StartGameUnlocksTapsAndZoomsOut()
+    public void StartGameUnlocksTapsAndZoomsOut()
     {
         Host.Run("tap Patch/0/0");
         Host.Run("tap Barn/0");
@@ -115,7 +115,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job02_DigAPlot()
+    public void DigAPlot()
     {
         Started();
         Host.Run("ShopPlant PlantPatch");
@@ -154,7 +154,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job03_PlantACropAndWatchItGrow()
+    public void PlantACropAndWatchItGrow()
     {
         Started();
         Pacth plot = Dig("Patch/0/0");
@@ -176,7 +176,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job04_SeeTheTimeLeft()
+    public void SeeTheTimeLeft()
     {
         Started();
         Plant("Patch/0/0", "ngo");
@@ -194,7 +194,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job05_HarvestACrop()
+    public void HarvestACrop()
     {
         Started();
         Pacth plot = Plant("Patch/0/0", "luami");
@@ -210,7 +210,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job06_GrowAFruitTree()
+    public void GrowAFruitTree()
     {
         Started();
         Pacth tree = PlantFruit("Patch/0/1");
@@ -227,7 +227,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job07_PlaceADecoration()
+    public void PlaceADecoration()
     {
         Started();
         Decorate("Patch/1/0", 100);
@@ -257,7 +257,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job08_ClearAPlot()
+    public void ClearAPlot()
     {
         Started();
         Pacth plot = Plant("Patch/0/0", "luami");
@@ -271,7 +271,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job09_BuildAPen()
+    public void BuildAPen()
     {
         Started();
         Host.Run("tap Barn/0");
@@ -296,7 +296,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job10_FeedAnimalsAndCollect()
+    public void FeedAnimalsAndCollect()
     {
         Started();
         Barn pen = FeedChickens();
@@ -315,7 +315,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job11_AGainCrossingTwoLevelsUnlocksBoth()
+    public void AGainCrossingTwoLevelsUnlocksBoth()
     {
         Game.IncreaseCoinAndExperice(0, 350, null);
         Assert.Equal(3, Game.level);
@@ -327,7 +327,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job12_PanelGrowsFromSmallEachTimeItOpensAndShrinksAway()
+    public void PanelGrowsFromSmallEachTimeItOpensAndShrinksAway()
     {
         ScalePanelShop panel = Get<ScalePanelShop>("PanelFood");
         panel.gameObject.SetActive(true);
@@ -345,7 +345,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job13_BrowseItemsWrappingBothWays()
+    public void BrowseItemsWrappingBothWays()
     {
         Host.Run("Items BackTo");
         Assert.Equal("3", Get<Text>("Items/Count").text);
@@ -358,7 +358,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job14_AutosaveAfter45Seconds()
+    public void AutosaveAfter45Seconds()
     {
         File.Delete("playerprefs.txt");
         Frames.Step(45.1f);
@@ -369,7 +369,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job15_RestoreOnStart()
+    public void RestoreOnStart()
     {
         Started();
         Plant("Patch/0/0", "luami").timeStart = DateTime.Now.AddMinutes(-2);
